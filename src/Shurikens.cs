@@ -43,8 +43,8 @@ public class Shurikens : MonoBehaviour {
 		
 		print("Detected collision between " + gameObject.name + " and " + collisionInfo.collider.name);
 
-		// Requires a GenericEnemy on anything hit.
-		collisionInfo.gameObject.GetComponent<GenericEnemy>().TakeDamage(transform.position, collisionInfo.relativeVelocity, damageInflicted);
+		// Requires a Sandbag on anything hit.
+		collisionInfo.gameObject.GetComponent<Sandbag>().TakeDamage(transform.position, collisionInfo.relativeVelocity, damageInflicted);
 	}
 
 	IEnumerator SpawnMultiples () {

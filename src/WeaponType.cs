@@ -1,0 +1,10 @@
+public enum WeaponType {
+	Gun,
+	MachineGun,
+	Shotgun,
+	SuperShotgun,
+	RocketLauncher,
+	Flamethrower,
+	Grenade,
+	Lightning
+}
