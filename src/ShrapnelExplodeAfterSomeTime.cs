@@ -91,8 +91,8 @@ public class ShrapnelExplodeAfterSomeTime : MonoBehaviour {
 	
 	// Remove any active instances when removed
 	void OnDestroy() {
-		// Spawned shrapnel is destroyed with the spawner, so with killGameObject the pieces are
-		// removed right after spawning.
+		// A spawner that stays takes its live pieces with it; a bomb that removes itself
+		// (killGameObject) has let go of its pieces first, so they outlive it.
 		foreach (Transform instance in _activeInstances) {
 			if (instance != null) {
 				Destroy(instance.gameObject);
@@ -150,6 +150,7 @@ public class ShrapnelExplodeAfterSomeTime : MonoBehaviour {
 
 
 		if(killGameObject){
+			_activeInstances.Clear();
 			Destroy(gameObject);
 		}
 	}
