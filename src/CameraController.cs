@@ -39,8 +39,8 @@ public class CameraController : MonoBehaviour {
 	}
 
 	void LateUpdate () {
-		kickOffset = Vector3.MoveTowards(kickOffset, Vector3.zero, kickSettleSpeed * Time.deltaTime);
 		appliedOffset = kickOffset;
+		kickOffset = Vector3.MoveTowards(kickOffset, Vector3.zero, kickSettleSpeed * Time.deltaTime);
 		if (shakeSecondsLeft > 0) {
 			shakeSecondsLeft -= Time.deltaTime;
 			appliedOffset = appliedOffset + Random.onUnitSphere * Random.Range(0f, shakeAmount);
