@@ -72,7 +72,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Destroys the object at the end of the frame, or once t seconds have passed.
+		/// Destroys the GameObject (the only kind the scripts destroy) with its children at the end of
+		/// the frame, or once t seconds have passed.
 		/// </summary>
 		public static void Destroy(Object obj, float t = 0f)
 		{
