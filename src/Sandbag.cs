@@ -138,7 +138,8 @@ public class Sandbag : MonoBehaviour, Damageable {
 
 	/// <summary>
 	/// Applies a hit: spawns blood, optionally raises an alarm, then lowers HP unless
-	/// indestructible. Indestructible targets still bleed and alarm but never flash red or die.
+	/// indestructible or already dead. Indestructible targets still bleed and alarm but never flash
+	/// red or die, and a dead one waiting for its Destroy does not die or pay XP again.
 	/// </summary>
 	public void TakeDamage(Vector3 position, Vector3 velocity, int damageReceived, string whoDidTheDamage = "Nobody", int whatTypeOfBullet = 0)
 	{	
@@ -167,7 +168,7 @@ public class Sandbag : MonoBehaviour, Damageable {
 		// Kept so Die can push loose body parts along the direction of the killing hit.
 		lastDamageVelocity = velocity;
 
-		if (isIndestructible == false) {
+		if (isIndestructible == false && HP > 0) {
 			// Setting HP to 0 runs Die inside the setter, so death effects and Destroy are queued
 			// before the XP code below runs.
 			int hp = HP - damageReceived;
@@ -214,7 +215,7 @@ public class Sandbag : MonoBehaviour, Damageable {
 			}
 
 			// XpAmountOnDeath starts at 0 and is only set on a killing blow, so the number appears
-			// only after an XP-earning kill; a later hit on a target would reuse the last amount.
+			// only after an XP-earning kill.
 			if(xpNumberPrefab!=null){
 				if(XpAmountOnDeath > 0){
 					if(ShowXpNumberPrefabOnDeath == true){

@@ -52,7 +52,10 @@ public class SandbagTests : LevelTest
 		Build();
 		Sandbag sandbag = level.Sandbag;
 		SpriteRenderer[] sprites = sandbag.GetComponentsInChildren<SpriteRenderer>();
-		sandbag.TakeDamage(Vector3.zero, new Vector3(1, 0, 0), 5);
+		sandbag.TakeDamage(Vector3.zero, new Vector3(1, 0, 0), 5, "Player");
+		sandbag.TakeDamage(Vector3.zero, Vector3.zero, 1, "Player");
+
+		Assert.Equal(10, Saved("xpTotal"));
 
 		Assert.Equal(1, Count("DeathExplosion(Clone)"));
 		Assert.Equal(1, Count("HealthPickup(Clone)"));
