@@ -325,7 +325,8 @@ public class Sidekick : MonoBehaviour, Damageable
 
 	/// <summary>
 	/// Damage is ignored entirely while the player's invincibility is on, after the level is
-	/// complete, or while the main camera is moving. whatTypeOfBullet codes are 0 touch, 1 bullet,
+	/// complete, while the main camera is moving, or once HP is 0 (a dead sidekick waiting for its
+	/// Destroy does not die again). whatTypeOfBullet codes are 0 touch, 1 bullet,
 	/// 2 rocket, 3 grenade, 4 flame, 5 knife, 6 mine and 7 explosion. Any other code records the
 	/// death without a cause.
 	/// </summary>
@@ -337,7 +338,7 @@ public class Sidekick : MonoBehaviour, Damageable
 			{
 				GameObject camera = GameObject.FindWithTag("MainCamera");
 
-				if (camera.GetComponent<CameraMovement>().IsMoving != true)
+				if (camera.GetComponent<CameraMovement>().IsMoving != true && HP > 0)
 				{
 					if (isBloodPrefabPooled == true)
 					{

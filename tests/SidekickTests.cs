@@ -129,8 +129,10 @@ public class SidekickTests : LevelTest
 		EngineHost.Run(0.6f);
 		SpriteRenderer body = level.Sidekick.GetComponentsInChildren<SpriteRenderer>()[0];
 		Hit(level.Sidekick, 12, "Enemy", 1);
+		Hit(level.Sidekick, 1, "Enemy", 1);
 
 		Assert.Equal(-10, Saved("xpTotal"));
+		Assert.Equal(1, Saved("sidekickDeathsByBulletTotal"));
 		Assert.Equal("-10 XP", Find("XpNumber(Clone)").GetComponent<TextMesh>().text);
 		Assert.Equal(1, Count("DeathExplosion(Clone)"));
 		Assert.Null(body.transform.parent);
