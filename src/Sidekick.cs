@@ -156,11 +156,11 @@ public class Sidekick : MonoBehaviour, Damageable
 
 	public static bool playerScaleEnabled = false;
 	public static float lengthOfPlayerScaleInSeconds;
-	public static float secondsSincePlayerScaleBegan = 0;
+	float secondsSincePlayerScaleBegan = 0;
 
 	public static bool changeWeaponEnabled = false;
 	public static float lengthOfChangeWeaponInSeconds;
-	public static float secondsSinceChangeWeaponBegan = 0;
+	float secondsSinceChangeWeaponBegan = 0;
 
 	float nextFire;
 	public bool isBulletPrefabsPooled;
@@ -949,8 +949,8 @@ public class Sidekick : MonoBehaviour, Damageable
 		//powerup - may seem a little jittery, but this in increasing the scale of the object up and down, not only onObjectCreated. Looks fine in game!
 		if (playerScaleEnabled == true)
 		{
-			// The enlarged scale is applied only while the shared counter is still exactly 0. The
-			// Z axis stays at the default scale.
+			// Each sidekick applies the enlarged scale on its first frame of the power-up, while its
+			// own counter is still exactly 0. The Z axis stays at the default scale.
 			if (secondsSincePlayerScaleBegan == 0)
 			{
 				transform.localScale = new Vector3(newPlayerScale, newPlayerScale, defaultPlayerScale);
@@ -969,6 +969,12 @@ public class Sidekick : MonoBehaviour, Damageable
 				secondsSincePlayerScaleBegan = 0;
 			}
 		}
+		else if (secondsSincePlayerScaleBegan != 0)
+		{
+			// Another sidekick ended the power-up first, so this one takes its default scale too.
+			transform.localScale = new Vector3(defaultPlayerScale, defaultPlayerScale, defaultPlayerScale);
+			secondsSincePlayerScaleBegan = 0;
+		}
 
 		//powerup
 		if (changeWeaponEnabled == true)
@@ -985,6 +991,12 @@ public class Sidekick : MonoBehaviour, Damageable
 				lengthOfChangeWeaponInSeconds = 0;
 				secondsSinceChangeWeaponBegan = 0;
 			}
+		}
+		else if (secondsSinceChangeWeaponBegan != 0)
+		{
+			// Another sidekick ended the power-up first, so this one takes its initial loadout too.
+			currentWeaponType = defaultWeaponType;
+			secondsSinceChangeWeaponBegan = 0;
 		}
 
 		//health bar

@@ -26,7 +26,6 @@ public abstract class LevelTest : IDisposable
 		Sidekick.rapidFireEnabled = Sidekick.rapidSpeedEnabled = Sidekick.invincibilityEnabled = false;
 		Sidekick.playerScaleEnabled = Sidekick.changeWeaponEnabled = false;
 		Sidekick.adjustableFireRate = Sidekick.adjustableSpeedRate = Sidekick.newPlayerScale = 1;
-		Sidekick.secondsSincePlayerScaleBegan = Sidekick.secondsSinceChangeWeaponBegan = 0;
 	}
 
 	/// <summary>

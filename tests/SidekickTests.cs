@@ -267,8 +267,6 @@ public class SidekickTests : LevelTest
 	public void PowerUpsRunOutAndReset()
 	{
 		Build();
-		// The scale and weapon timers are shared statics, so one sidekick runs them here.
-		UnityEngine.Object.Destroy(level.Prisoner.gameObject);
 		GameObject damager = new GameObject("HeatSeekingLocation") { tag = "Damager" };
 		Sidekick.rapidSpeedEnabled = Sidekick.rapidFireEnabled = Sidekick.invincibilityEnabled = true;
 		Sidekick.playerScaleEnabled = Sidekick.changeWeaponEnabled = true;
@@ -276,10 +274,14 @@ public class SidekickTests : LevelTest
 		Sidekick.lengthOfRapidSpeedInSeconds = Sidekick.lengthOfRapidFireInSeconds = Sidekick.lengthOfInvincibilityInSeconds = 0.5f;
 		Sidekick.lengthOfPlayerScaleInSeconds = Sidekick.lengthOfChangeWeaponInSeconds = 0.5f;
 		Level.Set(level.Sidekick, "currentWeaponType", WeaponType.Shotgun);
+		Level.Set(level.Prisoner, "currentWeaponType", WeaponType.Shotgun);
 		EngineHost.Frame();
 		Assert.Equal(2, level.Sidekick.transform.localScale.x);
+		Assert.Equal(2, level.Prisoner.transform.localScale.x);
+		EngineHost.Run(0.4f);
+		Assert.True(Sidekick.playerScaleEnabled && Sidekick.changeWeaponEnabled);
 
-		EngineHost.Run(0.6f);
+		EngineHost.Run(0.2f);
 		Assert.False(Sidekick.rapidSpeedEnabled || Sidekick.rapidFireEnabled || Sidekick.invincibilityEnabled);
 		Assert.False(Sidekick.playerScaleEnabled || Sidekick.changeWeaponEnabled);
 		Assert.Equal(1, Sidekick.adjustableSpeedRate * Sidekick.adjustableFireRate * Sidekick.newPlayerScale);
@@ -287,7 +289,9 @@ public class SidekickTests : LevelTest
 		Assert.Equal(5, Sidekick.lengthOfRapidFireInSeconds);
 		Assert.False(damager);
 		Assert.Equal(1, level.Sidekick.transform.localScale.x);
+		Assert.Equal(1, level.Prisoner.transform.localScale.x);
 		Assert.Equal(WeaponType.Gun, Read<WeaponType>(level.Sidekick, "currentWeaponType"));
+		Assert.Equal(WeaponType.Gun, Read<WeaponType>(level.Prisoner, "currentWeaponType"));
 	}
 
 	[Fact]
