@@ -43,8 +43,11 @@ public class Shurikens : MonoBehaviour {
 		
 		print("Detected collision between " + gameObject.name + " and " + collisionInfo.collider.name);
 
-		// Requires a Sandbag on anything hit.
-		collisionInfo.gameObject.GetComponent<Sandbag>().TakeDamage(transform.position, collisionInfo.relativeVelocity, damageInflicted);
+		// Only a Sandbag takes damage; a hit on a wall or anything else does nothing here.
+		Sandbag sandbag = collisionInfo.gameObject.GetComponent<Sandbag>();
+		if (sandbag != null) {
+			sandbag.TakeDamage(transform.position, collisionInfo.relativeVelocity, damageInflicted);
+		}
 	}
 
 	IEnumerator SpawnMultiples () {
