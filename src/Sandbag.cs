@@ -149,7 +149,7 @@ public class Sandbag : MonoBehaviour, Damageable {
 			// only the non-pooled branch destroys its copy after 1 second.
 			Transform instance = PoolManager.Pools ["Projectiles"].Spawn (bloodPrefab, position - Vector3.forward, Quaternion.identity);
 		} else {
-			GameObject instance = (GameObject) Instantiate (bloodPrefab, position - Vector3.forward, Quaternion.identity);
+			GameObject instance = Instantiate (bloodPrefab, position - Vector3.forward, Quaternion.identity);
 			Destroy (instance.gameObject, 1f);
 		}
 
@@ -157,7 +157,7 @@ public class Sandbag : MonoBehaviour, Damageable {
 			if(isSoundAlarmPrefabPooled){
 				Transform instance = PoolManager.Pools ["Projectiles"].Spawn (soundAlarmPrefab, transform.position, Quaternion.identity);
 			}else{
-				GameObject instance = (GameObject) Instantiate (soundAlarmPrefab, transform.position, Quaternion.identity);
+				GameObject instance = Instantiate (soundAlarmPrefab, transform.position, Quaternion.identity);
 				Destroy (instance.gameObject, 1f);
 			}
 
@@ -283,7 +283,7 @@ public class Sandbag : MonoBehaviour, Damageable {
 		if (isDeathPrefabPooled) {
 			Transform instance = PoolManager.Pools ["Projectiles"].Spawn (deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 		} else {
-			GameObject instance = (GameObject) Instantiate (deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
+			GameObject instance = Instantiate (deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 			Destroy (instance.gameObject, timeTillDestroyDeathPrefab);
 		}
 
@@ -299,7 +299,7 @@ public class Sandbag : MonoBehaviour, Damageable {
 						// An empty prefab array gives Range(0, 0) = 0 and indexes out of range.
 						Transform instance = PoolManager.Pools["Projectiles"].Spawn (dropRandomItemsOnDeathPrefab [UnityEngine.Random.Range (0, dropRandomItemsOnDeathPrefab.Length)], transform.position - Vector3.forward, Quaternion.identity);
 					} else {
-						GameObject instance = (GameObject)Instantiate (dropRandomItemsOnDeathPrefab [UnityEngine.Random.Range (0, dropRandomItemsOnDeathPrefab.Length)], transform.position - Vector3.forward, Quaternion.identity);
+						GameObject instance = Instantiate (dropRandomItemsOnDeathPrefab [UnityEngine.Random.Range (0, dropRandomItemsOnDeathPrefab.Length)], transform.position - Vector3.forward, Quaternion.identity);
 					}
 					
 					secondsSinceLastItemDrop = 0f;//here to restart drop
@@ -311,7 +311,7 @@ public class Sandbag : MonoBehaviour, Damageable {
 					if (isDropItemDeathPrefabPooled) {
 						Transform instance = PoolManager.Pools["Projectiles"].Spawn (dropItemOnDeathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 					} else {
-						GameObject instance = (GameObject)Instantiate (dropItemOnDeathPrefab, transform.position - Vector3.forward, Quaternion.identity);
+						GameObject instance = Instantiate (dropItemOnDeathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 					}
 	
 					secondsSinceLastItemDrop = 0f;//here to restart drop
@@ -415,7 +415,7 @@ public class Sandbag : MonoBehaviour, Damageable {
 				if (isDropItemPrefabPooled) {
 					Transform instance = PoolManager.Pools["Projectiles"].Spawn (dropItemAfterSomeTimePrefab, transform.position - Vector3.forward, Quaternion.identity);
 				} else {
-					GameObject instance = (GameObject)Instantiate (dropItemAfterSomeTimePrefab, transform.position - Vector3.forward, Quaternion.identity);
+					GameObject instance = Instantiate (dropItemAfterSomeTimePrefab, transform.position - Vector3.forward, Quaternion.identity);
 				}
 			
 				secondsSinceLastItemDrop = 0f;//here to restart drop

@@ -136,8 +136,8 @@ public class ShrapnelExplodeAfterSomeTime : MonoBehaviour {
 
 
 		// Each call spawns two instances, so the cap can be exceeded by one.
-		Transform spawnInstance5 = (Transform)Instantiate(myPrefabs1, transform.position, Quaternion.Euler(0, 0, UnityEngine.Random.Range(0, 0)));
-		Transform spawnInstance6 = (Transform)Instantiate(myPrefabs2, transform.position, Quaternion.Euler(0, 0, UnityEngine.Random.Range(0, 0)));
+		Transform spawnInstance5 = Instantiate(myPrefabs1, transform.position, Quaternion.Euler(0, 0, UnityEngine.Random.Range(0, 0)));
+		Transform spawnInstance6 = Instantiate(myPrefabs2, transform.position, Quaternion.Euler(0, 0, UnityEngine.Random.Range(0, 0)));
 
 
 

@@ -347,7 +347,7 @@ public class Sidekick : MonoBehaviour, Damageable
 					}
 					else
 					{
-						var bullet = (GameObject)Instantiate(bloodPrefab, position - Vector3.forward, Quaternion.identity);
+						var bullet = Instantiate(bloodPrefab, position - Vector3.forward, Quaternion.identity);
 						Destroy(bullet.gameObject, 1f);
 					}
 
@@ -538,7 +538,7 @@ public class Sidekick : MonoBehaviour, Damageable
 		}
 		else
 		{
-			var bullet = (GameObject)Instantiate(deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
+			var bullet = Instantiate(deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 			Destroy(bullet.gameObject, timeTillDestroyDeathPrefab);
 		}
 
@@ -1043,7 +1043,7 @@ public class Sidekick : MonoBehaviour, Damageable
 					// prefab name plus " (Pooled)". Rockets, flames, grenades and lightning use
 					// the bare name. Each key must match how the Projectiles pool registered the
 					// prefab.
-					Transform bulletPrefabPool = (Transform)PoolManager.Pools["Projectiles"].prefabs[bulletPrefab.name + " (Pooled)"];
+					Transform bulletPrefabPool = PoolManager.Pools["Projectiles"].prefabs[bulletPrefab.name + " (Pooled)"];
 					Transform bullet = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 
 					LevelControl.IncrementSidekickBulletsFiredTotal();
@@ -1064,7 +1064,7 @@ public class Sidekick : MonoBehaviour, Damageable
 
 				if (isBulletPrefabsPooled == true)
 				{
-					Transform bulletPrefabPool = (Transform)PoolManager.Pools["Projectiles"].prefabs[machineGunBulletPrefab.name + " (Pooled)"];
+					Transform bulletPrefabPool = PoolManager.Pools["Projectiles"].prefabs[machineGunBulletPrefab.name + " (Pooled)"];
 					Transform bullet = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 
 					LevelControl.IncrementSidekickBulletsFiredTotal();
@@ -1085,7 +1085,7 @@ public class Sidekick : MonoBehaviour, Damageable
 
 				if (isBulletPrefabsPooled == true)
 				{
-					Transform bulletPrefabPool = (Transform)PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name + " (Pooled)"];
+					Transform bulletPrefabPool = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name + " (Pooled)"];
 					Transform bullet = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 
 					// Counts three because the shotgun also spawns two side pellets after the
@@ -1110,7 +1110,7 @@ public class Sidekick : MonoBehaviour, Damageable
 
 				if (isBulletPrefabsPooled == true)
 				{
-					Transform bulletPrefabPool = (Transform)PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name + " (Pooled)"];
+					Transform bulletPrefabPool = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name + " (Pooled)"];
 					Transform bullet = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 
 					// Counts five: the centre shot plus four side shots spawned after the switch.
@@ -1137,7 +1137,7 @@ public class Sidekick : MonoBehaviour, Damageable
 
 				if (isBulletPrefabsPooled == true)
 				{
-					Transform bulletPrefabPool = (Transform)PoolManager.Pools["Projectiles"].prefabs[rocketLauncherBulletPrefab.name];
+					Transform bulletPrefabPool = PoolManager.Pools["Projectiles"].prefabs[rocketLauncherBulletPrefab.name];
 					Transform bullet = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 
 					LevelControl.IncrementSidekickRocketsFiredTotal();
@@ -1176,7 +1176,7 @@ public class Sidekick : MonoBehaviour, Damageable
 
 				if (isBulletPrefabsPooled == true)
 				{
-					Transform bulletPrefabPool = (Transform)PoolManager.Pools["Projectiles"].prefabs[flamethrowerBulletPrefab.name];
+					Transform bulletPrefabPool = PoolManager.Pools["Projectiles"].prefabs[flamethrowerBulletPrefab.name];
 					Transform bullet = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPoint.position, spawnRotation);
 
 					LevelControl.IncrementSidekickFlamesFiredTotal();
@@ -1200,7 +1200,7 @@ public class Sidekick : MonoBehaviour, Damageable
 
 				if (isBulletPrefabsPooled == true)
 				{
-					Transform bulletPrefabPool = (Transform)PoolManager.Pools["Projectiles"].prefabs[grenadeBulletPrefab.name];
+					Transform bulletPrefabPool = PoolManager.Pools["Projectiles"].prefabs[grenadeBulletPrefab.name];
 					Transform bullet = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPoint.position, spawnRotation2);
 
 					LevelControl.IncrementSidekickGrenadesThrownTotal();
@@ -1225,7 +1225,7 @@ public class Sidekick : MonoBehaviour, Damageable
 				// Lightning shots are not added to any fired total.
 				if (isBulletPrefabsPooled == true)
 				{
-					Transform bulletPrefabPool = (Transform)PoolManager.Pools["Projectiles"].prefabs[lightningBulletPrefab.name];
+					Transform bulletPrefabPool = PoolManager.Pools["Projectiles"].prefabs[lightningBulletPrefab.name];
 					Transform bullet = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPoint.position, spawnRotation3);
 				}
 				else
@@ -1241,11 +1241,11 @@ public class Sidekick : MonoBehaviour, Damageable
 			if (isBulletPrefabsPooled == true)
 			{
 				//Left Spawn Point
-				Transform bulletPrefabPool = (Transform)PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name + " (Pooled)"];
+				Transform bulletPrefabPool = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name + " (Pooled)"];
 				Transform bullet = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
 
 				//Right Spawn Point
-				Transform bulletPrefabPool2 = (Transform)PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name + " (Pooled)"];
+				Transform bulletPrefabPool2 = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name + " (Pooled)"];
 				Transform bullet2 = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool2, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
 			}
 			else
@@ -1264,19 +1264,19 @@ public class Sidekick : MonoBehaviour, Damageable
 			if (isBulletPrefabsPooled == true)
 			{
 				//Far Left Spawn Point
-				Transform bulletPrefabPool = (Transform)PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name + " (Pooled)"];
+				Transform bulletPrefabPool = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name + " (Pooled)"];
 				Transform bullet = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPointLeft.position, bulletSpawnPointLeft.rotation);
 
 				//Left Spawn Point
-				Transform bulletPrefabPool2 = (Transform)PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name + " (Pooled)"];
+				Transform bulletPrefabPool2 = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name + " (Pooled)"];
 				Transform bullet2 = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool2, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
 
 				//Right Spawn Point
-				Transform bulletPrefabPool3 = (Transform)PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name + " (Pooled)"];
+				Transform bulletPrefabPool3 = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name + " (Pooled)"];
 				Transform bullet3 = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool3, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
 
 				//Far Right Spawn Point
-				Transform bulletPrefabPool4 = (Transform)PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name + " (Pooled)"];
+				Transform bulletPrefabPool4 = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name + " (Pooled)"];
 				Transform bullet4 = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool4, bulletSpawnPointRight.position, bulletSpawnPointRight.rotation);
 			}
 			else
@@ -1403,7 +1403,7 @@ public class Sidekick : MonoBehaviour, Damageable
 				//GIVE BACK THE GUN TO THE SIDEKICK ONCE HE HAS BEEN TOUCHED BY THE PLAYER
 
 				//Create the exploding head prefab
-				var explosion = (GameObject)Instantiate(prisonerFreedPrefab, transform.position - Vector3.forward, Quaternion.identity);
+				var explosion = Instantiate(prisonerFreedPrefab, transform.position - Vector3.forward, Quaternion.identity);
 
 				if (prisonerPopupPrefab != null)
 				{
@@ -1449,7 +1449,7 @@ public class Sidekick : MonoBehaviour, Damageable
 				//GIVE BACK THE GUN TO THE SIDEKICK ONCE HE HAS BEEN TOUCHED BY THE PLAYER
 
 				//Create the exploding head prefab
-				var explosion = (GameObject)Instantiate(prisonerFreedPrefab, transform.position - Vector3.forward, Quaternion.identity);
+				var explosion = Instantiate(prisonerFreedPrefab, transform.position - Vector3.forward, Quaternion.identity);
 
 				if (prisonerPopupPrefab != null)
 				{
@@ -1492,7 +1492,7 @@ public class Sidekick : MonoBehaviour, Damageable
 				//GIVE BACK THE GUN TO THE SIDEKICK ONCE HE HAS BEEN TOUCHED BY THE PLAYER
 
 				//Create the exploding head prefab
-				var explosion = (GameObject)Instantiate(prisonerFreedPrefab, transform.position - Vector3.forward, Quaternion.identity);
+				var explosion = Instantiate(prisonerFreedPrefab, transform.position - Vector3.forward, Quaternion.identity);
 
 				if (prisonerPopupPrefab != null)
 				{
