@@ -147,7 +147,7 @@ public class Sandbag : MonoBehaviour, Damageable {
 		if (isBloodPrefabPooled) {
 			// Pooled spawns go to the "Projectiles" pool and are left for the pool to recycle;
 			// only the non-pooled branch destroys its copy after 1 second.
-			Transform instance = PoolManager.Pools ["Projectiles"].Spawn (bloodPrefab, position - Vector3.forward, Quaternion.identity);
+			PoolManager.Pools ["Projectiles"].Spawn (bloodPrefab, position - Vector3.forward, Quaternion.identity);
 		} else {
 			GameObject instance = Instantiate (bloodPrefab, position - Vector3.forward, Quaternion.identity);
 			Destroy (instance.gameObject, 1f);
@@ -155,7 +155,7 @@ public class Sandbag : MonoBehaviour, Damageable {
 
 		if (soundAlarmWhenHit == true) {
 			if(isSoundAlarmPrefabPooled){
-				Transform instance = PoolManager.Pools ["Projectiles"].Spawn (soundAlarmPrefab, transform.position, Quaternion.identity);
+				PoolManager.Pools ["Projectiles"].Spawn (soundAlarmPrefab, transform.position, Quaternion.identity);
 			}else{
 				GameObject instance = Instantiate (soundAlarmPrefab, transform.position, Quaternion.identity);
 				Destroy (instance.gameObject, 1f);
@@ -281,7 +281,7 @@ public class Sandbag : MonoBehaviour, Damageable {
 	public void Die() {
 
 		if (isDeathPrefabPooled) {
-			Transform instance = PoolManager.Pools ["Projectiles"].Spawn (deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
+			PoolManager.Pools ["Projectiles"].Spawn (deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 		} else {
 			GameObject instance = Instantiate (deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 			Destroy (instance.gameObject, timeTillDestroyDeathPrefab);
@@ -297,9 +297,9 @@ public class Sandbag : MonoBehaviour, Damageable {
 				if (chanceToDropRandomItemOnDeath >= dropItemYesOrNo) {
 					if (isRandomDropItemsDeathPrefabPooled) {
 						// An empty prefab array gives Range(0, 0) = 0 and indexes out of range.
-						Transform instance = PoolManager.Pools["Projectiles"].Spawn (dropRandomItemsOnDeathPrefab [UnityEngine.Random.Range (0, dropRandomItemsOnDeathPrefab.Length)], transform.position - Vector3.forward, Quaternion.identity);
+						PoolManager.Pools["Projectiles"].Spawn (dropRandomItemsOnDeathPrefab [UnityEngine.Random.Range (0, dropRandomItemsOnDeathPrefab.Length)], transform.position - Vector3.forward, Quaternion.identity);
 					} else {
-						GameObject instance = Instantiate (dropRandomItemsOnDeathPrefab [UnityEngine.Random.Range (0, dropRandomItemsOnDeathPrefab.Length)], transform.position - Vector3.forward, Quaternion.identity);
+						Instantiate (dropRandomItemsOnDeathPrefab [UnityEngine.Random.Range (0, dropRandomItemsOnDeathPrefab.Length)], transform.position - Vector3.forward, Quaternion.identity);
 					}
 					
 					secondsSinceLastItemDrop = 0f;//here to restart drop
@@ -309,9 +309,9 @@ public class Sandbag : MonoBehaviour, Damageable {
 				if (chanceToDropItemOnDeath >= dropItemYesOrNo) {
 					
 					if (isDropItemDeathPrefabPooled) {
-						Transform instance = PoolManager.Pools["Projectiles"].Spawn (dropItemOnDeathPrefab, transform.position - Vector3.forward, Quaternion.identity);
+						PoolManager.Pools["Projectiles"].Spawn (dropItemOnDeathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 					} else {
-						GameObject instance = Instantiate (dropItemOnDeathPrefab, transform.position - Vector3.forward, Quaternion.identity);
+						Instantiate (dropItemOnDeathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 					}
 	
 					secondsSinceLastItemDrop = 0f;//here to restart drop
@@ -413,9 +413,9 @@ public class Sandbag : MonoBehaviour, Damageable {
 				
 
 				if (isDropItemPrefabPooled) {
-					Transform instance = PoolManager.Pools["Projectiles"].Spawn (dropItemAfterSomeTimePrefab, transform.position - Vector3.forward, Quaternion.identity);
+					PoolManager.Pools["Projectiles"].Spawn (dropItemAfterSomeTimePrefab, transform.position - Vector3.forward, Quaternion.identity);
 				} else {
-					GameObject instance = Instantiate (dropItemAfterSomeTimePrefab, transform.position - Vector3.forward, Quaternion.identity);
+					Instantiate (dropItemAfterSomeTimePrefab, transform.position - Vector3.forward, Quaternion.identity);
 				}
 			
 				secondsSinceLastItemDrop = 0f;//here to restart drop

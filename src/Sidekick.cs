@@ -343,7 +343,7 @@ public class Sidekick : MonoBehaviour, Damageable
 					if (isBloodPrefabPooled == true)
 					{
 						// Spawned one unit along negative Z from the hit point.
-						Transform bullet = PoolManager.Pools["Projectiles"].Spawn(bloodPrefab, position - Vector3.forward, Quaternion.identity);
+						PoolManager.Pools["Projectiles"].Spawn(bloodPrefab, position - Vector3.forward, Quaternion.identity);
 					}
 					else
 					{
@@ -534,7 +534,7 @@ public class Sidekick : MonoBehaviour, Damageable
 	{
 		if (isDeathPrefabPooled == true)
 		{
-			Transform bullet = PoolManager.Pools["Projectiles"].Spawn(deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
+			PoolManager.Pools["Projectiles"].Spawn(deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
 		}
 		else
 		{
@@ -1044,7 +1044,7 @@ public class Sidekick : MonoBehaviour, Damageable
 					// the bare name. Each key must match how the Projectiles pool registered the
 					// prefab.
 					Transform bulletPrefabPool = PoolManager.Pools["Projectiles"].prefabs[bulletPrefab.name + " (Pooled)"];
-					Transform bullet = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+					PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 
 					LevelControl.IncrementSidekickBulletsFiredTotal();
 				}
@@ -1065,7 +1065,7 @@ public class Sidekick : MonoBehaviour, Damageable
 				if (isBulletPrefabsPooled == true)
 				{
 					Transform bulletPrefabPool = PoolManager.Pools["Projectiles"].prefabs[machineGunBulletPrefab.name + " (Pooled)"];
-					Transform bullet = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+					PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 
 					LevelControl.IncrementSidekickBulletsFiredTotal();
 				}
@@ -1086,7 +1086,7 @@ public class Sidekick : MonoBehaviour, Damageable
 				if (isBulletPrefabsPooled == true)
 				{
 					Transform bulletPrefabPool = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name + " (Pooled)"];
-					Transform bullet = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+					PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 
 					// Counts three because the shotgun also spawns two side pellets after the
 					// switch. Only the pooled path counts shots.
@@ -1111,7 +1111,7 @@ public class Sidekick : MonoBehaviour, Damageable
 				if (isBulletPrefabsPooled == true)
 				{
 					Transform bulletPrefabPool = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name + " (Pooled)"];
-					Transform bullet = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+					PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 
 					// Counts five: the centre shot plus four side shots spawned after the switch.
 					LevelControl.IncrementSidekickBulletsFiredTotal();
@@ -1138,7 +1138,7 @@ public class Sidekick : MonoBehaviour, Damageable
 				if (isBulletPrefabsPooled == true)
 				{
 					Transform bulletPrefabPool = PoolManager.Pools["Projectiles"].prefabs[rocketLauncherBulletPrefab.name];
-					Transform bullet = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+					PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 
 					LevelControl.IncrementSidekickRocketsFiredTotal();
 				}
@@ -1177,7 +1177,7 @@ public class Sidekick : MonoBehaviour, Damageable
 				if (isBulletPrefabsPooled == true)
 				{
 					Transform bulletPrefabPool = PoolManager.Pools["Projectiles"].prefabs[flamethrowerBulletPrefab.name];
-					Transform bullet = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPoint.position, spawnRotation);
+					PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPoint.position, spawnRotation);
 
 					LevelControl.IncrementSidekickFlamesFiredTotal();
 				}
@@ -1201,7 +1201,7 @@ public class Sidekick : MonoBehaviour, Damageable
 				if (isBulletPrefabsPooled == true)
 				{
 					Transform bulletPrefabPool = PoolManager.Pools["Projectiles"].prefabs[grenadeBulletPrefab.name];
-					Transform bullet = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPoint.position, spawnRotation2);
+					PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPoint.position, spawnRotation2);
 
 					LevelControl.IncrementSidekickGrenadesThrownTotal();
 				}
@@ -1226,7 +1226,7 @@ public class Sidekick : MonoBehaviour, Damageable
 				if (isBulletPrefabsPooled == true)
 				{
 					Transform bulletPrefabPool = PoolManager.Pools["Projectiles"].prefabs[lightningBulletPrefab.name];
-					Transform bullet = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPoint.position, spawnRotation3);
+					PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPoint.position, spawnRotation3);
 				}
 				else
 				{
@@ -1242,11 +1242,11 @@ public class Sidekick : MonoBehaviour, Damageable
 			{
 				//Left Spawn Point
 				Transform bulletPrefabPool = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name + " (Pooled)"];
-				Transform bullet = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
+				PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
 
 				//Right Spawn Point
 				Transform bulletPrefabPool2 = PoolManager.Pools["Projectiles"].prefabs[shotgunBulletPrefab.name + " (Pooled)"];
-				Transform bullet2 = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool2, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
+				PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool2, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
 			}
 			else
 			{
@@ -1265,19 +1265,19 @@ public class Sidekick : MonoBehaviour, Damageable
 			{
 				//Far Left Spawn Point
 				Transform bulletPrefabPool = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name + " (Pooled)"];
-				Transform bullet = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPointLeft.position, bulletSpawnPointLeft.rotation);
+				PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool, bulletSpawnPointLeft.position, bulletSpawnPointLeft.rotation);
 
 				//Left Spawn Point
 				Transform bulletPrefabPool2 = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name + " (Pooled)"];
-				Transform bullet2 = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool2, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
+				PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool2, bulletSpawnPointLeftCenter.position, bulletSpawnPointLeftCenter.rotation);
 
 				//Right Spawn Point
 				Transform bulletPrefabPool3 = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name + " (Pooled)"];
-				Transform bullet3 = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool3, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
+				PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool3, bulletSpawnPointRightCenter.position, bulletSpawnPointRightCenter.rotation);
 
 				//Far Right Spawn Point
 				Transform bulletPrefabPool4 = PoolManager.Pools["Projectiles"].prefabs[superShotgunBulletPrefab.name + " (Pooled)"];
-				Transform bullet4 = PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool4, bulletSpawnPointRight.position, bulletSpawnPointRight.rotation);
+				PoolManager.Pools["Projectiles"].Spawn(bulletPrefabPool4, bulletSpawnPointRight.position, bulletSpawnPointRight.rotation);
 			}
 			else
 			{
