@@ -136,14 +136,14 @@ public class ShrapnelExplodeAfterSomeTime : MonoBehaviour {
 
 
 		// Each call spawns two instances, so the cap can be exceeded by one.
-		Transform spawnInstance5 = Instantiate(myPrefabs1, transform.position, Quaternion.Euler(0, 0, UnityEngine.Random.Range(0, 0)));
-		Transform spawnInstance6 = Instantiate(myPrefabs2, transform.position, Quaternion.Euler(0, 0, UnityEngine.Random.Range(0, 0)));
+		Transform spawnInstance1 = Instantiate(myPrefabs1, transform.position, Quaternion.Euler(0, 0, UnityEngine.Random.Range(0, 0)));
+		Transform spawnInstance2 = Instantiate(myPrefabs2, transform.position, Quaternion.Euler(0, 0, UnityEngine.Random.Range(0, 0)));
 
 
 
 
-		_activeInstances.Add(spawnInstance5);
-		_activeInstances.Add(spawnInstance6);
+		_activeInstances.Add(spawnInstance1);
+		_activeInstances.Add(spawnInstance2);
 
 
 

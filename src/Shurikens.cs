@@ -10,7 +10,7 @@ public class Shurikens : MonoBehaviour {
 	[SerializeField] protected Transform shurikenPrefab;
 	[SerializeField] protected float speed = 20f;
 	[SerializeField] protected int damageInflicted = 1;
-	GameObject findPlayer;
+	GameObject player;
 
 
 	public float Speed {
@@ -20,7 +20,7 @@ public class Shurikens : MonoBehaviour {
 
 	void Start () {
 
-		findPlayer = GameObject.FindWithTag("Player");
+		player = GameObject.FindWithTag("Player");
 
 		StartCoroutine(SpawnMultiples ());
 	}
@@ -69,6 +69,6 @@ public class Shurikens : MonoBehaviour {
 	void Update (){
 
 		// Follows the player each frame; the player is looked up only once in Start.
-		transform.position = findPlayer.transform.position;
+		transform.position = player.transform.position;
 	}
 }

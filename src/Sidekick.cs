@@ -347,8 +347,8 @@ public class Sidekick : MonoBehaviour, Damageable
 					}
 					else
 					{
-						var bullet = Instantiate(bloodPrefab, position - Vector3.forward, Quaternion.identity);
-						Destroy(bullet.gameObject, 1f);
+						var blood = Instantiate(bloodPrefab, position - Vector3.forward, Quaternion.identity);
+						Destroy(blood.gameObject, 1f);
 					}
 
 					// Kept so the death scatter in Die can push body parts along the last hit's
@@ -538,8 +538,8 @@ public class Sidekick : MonoBehaviour, Damageable
 		}
 		else
 		{
-			var bullet = Instantiate(deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
-			Destroy(bullet.gameObject, timeTillDestroyDeathPrefab);
+			var deathEffect = Instantiate(deathPrefab, transform.position - Vector3.forward, Quaternion.identity);
+			Destroy(deathEffect.gameObject, timeTillDestroyDeathPrefab);
 		}
 
 		CameraController.AddScreenShakeOverTime(0.5f, 1);
