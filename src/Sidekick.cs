@@ -911,6 +911,11 @@ public class Sidekick : MonoBehaviour, Damageable
 				secondsSinceRapidSpeedBegan = 0;
 			}
 		}
+		else
+		{
+			// Another sidekick ended the power-up first, so this one's counter starts again too.
+			secondsSinceRapidSpeedBegan = 0;
+		}
 
 		//powerup
 		if (rapidFireEnabled == true)
@@ -926,6 +931,10 @@ public class Sidekick : MonoBehaviour, Damageable
 				lengthOfRapidFireInSeconds = 5;
 				secondsSinceRapidFireBegan = 0;
 			}
+		}
+		else
+		{
+			secondsSinceRapidFireBegan = 0;
 		}
 
 		//powerup
@@ -944,6 +953,10 @@ public class Sidekick : MonoBehaviour, Damageable
 				lengthOfInvincibilityInSeconds = 0;
 				secondsSinceInvincibilityBegan = 0;
 			}
+		}
+		else
+		{
+			secondsSinceInvincibilityBegan = 0;
 		}
 			
 		//powerup - may seem a little jittery, but this in increasing the scale of the object up and down, not only onObjectCreated. Looks fine in game!

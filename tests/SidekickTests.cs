@@ -292,6 +292,12 @@ public class SidekickTests : LevelTest
 		Assert.Equal(1, level.Prisoner.transform.localScale.x);
 		Assert.Equal(WeaponType.Gun, Read<WeaponType>(level.Sidekick, "currentWeaponType"));
 		Assert.Equal(WeaponType.Gun, Read<WeaponType>(level.Prisoner, "currentWeaponType"));
+
+		// A second pick-up lasts its full length for both sidekicks too.
+		Sidekick.rapidSpeedEnabled = Sidekick.rapidFireEnabled = Sidekick.invincibilityEnabled = true;
+		Sidekick.lengthOfRapidSpeedInSeconds = Sidekick.lengthOfRapidFireInSeconds = Sidekick.lengthOfInvincibilityInSeconds = 0.5f;
+		EngineHost.Run(0.4f);
+		Assert.True(Sidekick.rapidSpeedEnabled && Sidekick.rapidFireEnabled && Sidekick.invincibilityEnabled);
 	}
 
 	[Fact]
