@@ -948,8 +948,8 @@ public class Sidekick : MonoBehaviour, Damageable
 			{
 				invincibilityEnabled = false;
 				// Removes only the first object tagged Damager, and nothing if none exists.
-				GameObject heatSeekingLocation = GameObject.FindWithTag("Damager");
-				Destroy(heatSeekingLocation);
+				GameObject damager = GameObject.FindWithTag("Damager");
+				Destroy(damager);
 				lengthOfInvincibilityInSeconds = 0;
 				secondsSinceInvincibilityBegan = 0;
 			}
