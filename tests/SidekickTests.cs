@@ -267,7 +267,7 @@ public class SidekickTests : LevelTest
 	public void PowerUpsRunOutAndReset()
 	{
 		Build();
-		GameObject damager = new GameObject("HeatSeekingLocation") { tag = "Damager" };
+		GameObject damager = new GameObject("Damager") { tag = "Damager" };
 		Sidekick.rapidSpeedEnabled = Sidekick.rapidFireEnabled = Sidekick.invincibilityEnabled = true;
 		Sidekick.playerScaleEnabled = Sidekick.changeWeaponEnabled = true;
 		Sidekick.adjustableSpeedRate = Sidekick.adjustableFireRate = Sidekick.newPlayerScale = 2;
